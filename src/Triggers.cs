@@ -1,0 +1,41 @@
+using System;
+using Microsoft.SqlServer.Server;
+using System.Data.SqlClient;
+using System.Data.SqlTypes;
+using System.Transactions;
+using System.Data.Sql;
+
+public partial class Triggers
+{
+    // For-Insert-Trigger
+    [SqlTrigger(Name = "InsWarenkorb", Target = "Warenkorb", Event = "FOR INSERT")]
+    public static void InsWarenkorb()
+    {
+
+        // The context connection runs inside the inserting statement's session, which is what
+        // makes the Inserted pseudo-table readable here.
+        SqlConnection invokingConnection = new SqlConnection("context connection = true");
+        invokingConnection.Open();
+
+        SqlCommand cmd = new SqlCommand("SELECT * FROM Inserted", invokingConnection);
+
+        SqlDataReader reader = cmd.ExecuteReader();
+        while (reader.Read())
+        {
+            try
+            {
+                // A single row priced above 100 rolls back the entire insert, including every
+                // other row of the same statement.
+                if ((double)reader["Preis"] > 100)
+                    Transaction.Current.Rollback();
+            }
+            catch (Exception)
+            {
+            }
+        }
+        reader.Close();
+
+        invokingConnection.Close();
+
+    }
+};
