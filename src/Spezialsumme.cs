@@ -35,7 +35,7 @@ public struct Spezialsumme
     public SqlString
     Terminate()
     {
-        // The sum is returned as text rather than as a number.
-        return new SqlString(_meineSumme.ToString());
+        // The sum is returned as text rather than as a number, a NULL sum as NULL.
+        return _meineSumme.ToSqlString();
     }
 };

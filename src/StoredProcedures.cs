@@ -17,7 +17,10 @@ public partial class StoredProcedures
         SqlCommand cmd = new SqlCommand("SELECT * FROM Artikel", InvokingConnection);
         // The reader's rows are passed straight to the caller as a result set with the Artikel
         // columns unchanged.
-        SqlContext.Pipe.Send(cmd.ExecuteReader());
+        SqlDataReader reader = cmd.ExecuteReader();
+        SqlContext.Pipe.Send(reader);
+        reader.Close();
+        InvokingConnection.Close();
     }
 
     // Gespeicherte Prozedur mit Rückgabewert als Tabelle

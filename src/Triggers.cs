@@ -25,11 +25,12 @@ public partial class Triggers
             try
             {
                 // A single row priced above 100 rolls back the entire insert, including every
-                // other row of the same statement.
-                if ((double)reader["Preis"] > 100)
+                // other row of the same statement; a NULL price is not above 100.
+                if (reader["Preis"] != DBNull.Value && (double)reader["Preis"] > 100)
                     Transaction.Current.Rollback();
             }
-            catch (Exception)
+            // SQL Server answers the rollback with this exception; any other error reaches the caller.
+            catch (SqlException)
             {
             }
         }

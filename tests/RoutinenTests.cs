@@ -51,7 +51,7 @@ public class RoutinenTests
         a.Merge(b);
         Assert.Equal("60", a.Terminate().Value);
         a.Accumulate(SqlDouble.Null);
-        Assert.Equal("Null", a.Terminate().Value);
+        Assert.True(a.Terminate().IsNull);
     }
 
     [Fact]
@@ -92,5 +92,13 @@ public class RoutinenTests
         Triggers.InsWarenkorb();
         Transaction.Current = null;
         Assert.Equal(erwartet, transaktion.TransactionInformation.Status);
+    }
+
+    [Fact]
+    public void InsWarenkorbMeldetPreisAndererArt()
+    {
+        Ausfuehren("CREATE TEMP TABLE Inserted (Artikel INT, Preis DECIMAL)");
+        Ausfuehren("INSERT INTO Inserted VALUES (1, $0)", 150);
+        Assert.Throws<InvalidCastException>(Triggers.InsWarenkorb);
     }
 }
