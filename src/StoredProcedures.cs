@@ -49,7 +49,7 @@ public partial class StoredProcedures
             // Neue Tabellezeile anfügen (aktuelles Jahr und Zinsertag berechnen)
             row.SetInt32(0, jahr);
             // Example: Betrag 1000, Zins 5 and i 2 give 1000 * 1.05^2 = 1102.5.
-            row.SetSqlDouble(1, (double)((float)Betrag * Math.Pow(1 + ((float)Zins / 100d), i)));
+            row.SetSqlDouble(1, (float)Betrag * Math.Pow(1 + ((float)Zins / 100d), i));
 
             jahr++;
 
@@ -67,7 +67,7 @@ public partial class StoredProcedures
         // The old value of c is kept so it can be returned while c receives a + b.
         SqlInt16 alterwert = c;
         // Parameterergebniss an Variable + Rückgabe Ergebniss
-        c = (SqlInt16)(a + b);
-        return (SqlInt32)alterwert;
+        c = a + b;
+        return alterwert;
     }
 };
